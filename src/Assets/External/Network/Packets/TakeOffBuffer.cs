@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.Networking;
+
+public class TakeOffBuffer : ActionBuffer {
+	public int smallSpaceShipID;
+	public bool isTakeOff;
+	public int largeSpaceShipID;
+
+	public TakeOffBuffer() {
+	}
+
+	public override short getID() {
+		return 205;
+	}
+
+	public override void sendToAllAndExecute(){
+		sendToAll();
+		Actions.takeOff(this);
+	}
+
+	public override void Serialize(NetworkWriter writer) {
+		writer.WritePackedUInt32((uint) smallSpaceShipID);
+		writer.Write(isTakeOff);
+		writer.WritePackedUInt32((uint) largeSpaceShipID);
+	}
+
+	public override void Deserialize(NetworkReader reader) {
+		smallSpaceShipID = (int)reader.ReadPackedUInt32();
+		isTakeOff = reader.ReadBoolean();
+		largeSpaceShipID = (int)reader.ReadPackedUInt32();
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class Controller : MonoBehaviour
+{
+    public int internalID = -1;
+}

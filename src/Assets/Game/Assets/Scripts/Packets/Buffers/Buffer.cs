@@ -1,0 +1,6 @@
+using UnityEngine.Networking;
+
+public abstract class Buffer : MessageBase
+{
+    public abstract short getID();
+}

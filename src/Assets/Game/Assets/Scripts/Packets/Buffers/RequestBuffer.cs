@@ -1,0 +1,7 @@
+public abstract class RequestBuffer : Buffer
+{
+    public void sendToServer()
+    {
+        NetworkManager.toServer(this);
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine.Networking;
+
+public class RequestEVABuffer : RequestBuffer
+{
+    public int playerID;
+    public int largeSpaceShipID;
+
+    public override short getID()
+    {
+        return PacketCode.RequestEVA;
+    }
+
+    public override void Serialize(NetworkWriter writer)
+    {
+        writer.WritePackedUInt32((uint)playerID);
+        writer.WritePackedUInt32((uint)largeSpaceShipID);
+    }
+    public override void Deserialize(NetworkReader reader)
+    {
+        playerID = (int)reader.ReadPackedUInt32();
+        largeSpaceShipID = (int)reader.ReadPackedUInt32();
+    }
+}
