@@ -1,4 +1,5 @@
-using System.Collections.Generic;
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -29,6 +30,23 @@ static class World
             frames(1);
         }
         frames(1);
+    }
+
+    // What the action printed, Debug.Log's lines among them.
+    public static string printed(Action action)
+    {
+        TextWriter console = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString();
     }
 
     public static GameObject host => GameController.player.characterController.gameObject;

@@ -131,7 +131,7 @@ namespace UnityEngine.Networking
         {
             public int host;
             public TcpClient client;
-            public bool open;
+            public NetworkStream stream;
         }
 
         static readonly ConcurrentQueue<(NetworkEventType type, int host, int connection, byte[] data)> events = new ConcurrentQueue<(NetworkEventType, int, int, byte[])>();
@@ -180,11 +180,11 @@ namespace UnityEngine.Networking
 
         static void opened(int id, Connection connection)
         {
-            connection.open = true;
+            connection.stream = connection.client.GetStream();
             connections[id] = connection;
             events.Enqueue((NetworkEventType.ConnectEvent, connection.host, id, null));
             background(() => {
-                var reader = new BinaryReader(connection.client.GetStream());
+                var reader = new BinaryReader(connection.stream);
                 try
                 {
                     while (true)
@@ -222,7 +222,7 @@ namespace UnityEngine.Networking
         public static bool Send(int hostId, int connectionId, int channelId, byte[] buffer, int size, out byte error)
         {
             error = (byte)NetworkError.Ok;
-            if (!connections.TryGetValue(connectionId, out Connection connection) || !connection.open)
+            if (!connections.TryGetValue(connectionId, out Connection connection) || connection.stream == null)
             {
                 error = (byte)NetworkError.WrongConnection;
                 return false;
@@ -232,7 +232,7 @@ namespace UnityEngine.Networking
                 var frame = new byte[4 + size];
                 BitConverter.GetBytes(size).CopyTo(frame, 0);
                 Array.Copy(buffer, 0, frame, 4, size);
-                connection.client.GetStream().Write(frame, 0, frame.Length);
+                connection.stream.Write(frame, 0, frame.Length);
             }
             catch (IOException)
             {

@@ -5,7 +5,7 @@ using UnityEngine.Networking;
 public delegate void NetworkReaderDelegate(NetworkReader reader);
 
 public abstract class NetworkManager {
-	private static bool isAServer = true;
+	private static bool isAServer = System.Array.IndexOf(System.Environment.GetCommandLineArgs(), "-client") < 0;
 	private static bool connectedToServer = false;
 
 	private static int reliableChannelID;
@@ -93,6 +93,7 @@ public abstract class NetworkManager {
 		}
 		else {
 			serverID = connectionID;
+			connectedToServer = true;
 			Log.append("Client connected");
 			Debug.Log("Connected");
 		}
@@ -106,6 +107,7 @@ public abstract class NetworkManager {
 		}
 		else {
 			Debug.Assert(false);
+			connectedToServer = false;
 			Log.append("Client disconnected");
 			Debug.Log("Disconnected from server");
 		}
