@@ -81,6 +81,7 @@ public static class Program
     {
         var obj = new GameObject(name);
         obj.transform.parent = parent.transform;
+        obj.transform.localPosition = Vector3.zero;
         return obj;
     }
 

@@ -16,7 +16,22 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float angularVelocity;
-        public RigidbodyType2D bodyType;
+        RigidbodyType2D type;
+
+        // A static body has no velocity.
+        public RigidbodyType2D bodyType
+        {
+            get { return type; }
+            set
+            {
+                type = value;
+                if (value == RigidbodyType2D.Static)
+                {
+                    velocity = Vector2.zero;
+                    angularVelocity = 0;
+                }
+            }
+        }
 
         public float rotation
         {

@@ -82,6 +82,7 @@ public abstract class Actions
 
             GameController.updateNewSharedGameObject(instance);
             instance.transform.parent = GameController.sharedGameObjects[buffer.largeSpaceShipID].transform.FindChild("Internals/Characters");
+            instance.GetComponent<CharController>().spaceShipInternals = GameController.sharedGameObjects[buffer.largeSpaceShipID].transform.FindChild("Internals").gameObject;
             GameController.players[buffer.playerID].characterController = instance.GetComponent<CharController>();
             GameController.players[buffer.playerID].currentController = instance.GetComponent<CharController>();
         }
