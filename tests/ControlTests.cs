@@ -86,7 +86,6 @@ public class ControlTests
         Assert.Same(console, player.currentController);
         Assert.True(console.enabled);
         Assert.False(character.active);
-        Assert.False(GameController.sharedGameObjects[1].GetComponent<CommandController>().enabled);
 
         World.press("e");
         Assert.Same(player.characterController, player.currentController);

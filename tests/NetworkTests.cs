@@ -83,6 +83,7 @@ public class NetworkTests
         sender.send(new RequestControllerChangeBuffer { playerID = me.playerID, gameObjectID = 0, internalControllerID = 0 });
         Assert.Equal(0, sender.receive<ControllerChangeBuffer>().internalControllerID);
         Assert.Same(GameController.sharedGameObjects[0].GetComponent<SharedGameObject>().internalControllers[0], player.currentController);
+        Assert.False(player.currentController.enabled);
         sender.send(new RequestControllerChangeBuffer { playerID = me.playerID, gameObjectID = 0, internalControllerID = -1 });
         sender.receive<ControllerChangeBuffer>();
         Assert.Same(player.characterController, player.currentController);
