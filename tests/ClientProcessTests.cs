@@ -39,25 +39,29 @@ public class ClientProcessTests
         };
         using Process client = Process.Start(start);
         client.StandardInput.AutoFlush = true;
+        try
+        {
+            waitFor(() => GameController.players.Count > players && count("logClient.txt", "Client connected") == 1);
+            Assert.Equal(1, count("logClient.txt", "Started"));
+            Player player = GameController.players[GameController.players.Keys.Max()];
+            var character = player.characterController.transform;
+            float x = character.localPosition.x;
+            waitFor(() => {
+                client.StandardInput.Write("d");
+                return character.localPosition.x > x + 0.05f;
+            });
 
-        waitFor(() => GameController.players.Count > players && count("logClient.txt", "Client connected") == 1);
-        Assert.Equal(1, count("logClient.txt", "Started"));
-        Player player = GameController.players[GameController.players.Keys.Max()];
-        var character = player.characterController.transform;
-        float x = character.localPosition.x;
-        waitFor(() => {
-            client.StandardInput.Write("d");
-            return character.localPosition.x > x + 0.05f;
-        });
-
-        Thread.Sleep(250);
-        client.StandardInput.Write(" ");
-        waitFor(() => player.characterController is EVAController);
-        Thread.Sleep(250);
-        client.StandardInput.Write(" ");
-        waitFor(() => player.characterController is CharController);
-
-        client.Kill();
+            Thread.Sleep(250);
+            client.StandardInput.Write(" ");
+            waitFor(() => player.characterController is EVAController);
+            Thread.Sleep(250);
+            client.StandardInput.Write(" ");
+            waitFor(() => player.characterController is CharController);
+        }
+        finally
+        {
+            client.Kill();
+        }
         waitFor(() => count("logServer.txt", "Client disconnected") == left + 1);
         Assert.DoesNotContain("Exception", client.StandardOutput.ReadToEnd());
     }
