@@ -23,8 +23,8 @@ class Peer
         transport = unity.GetType("UnityEngine.Networking.NetworkTransport");
         object config = Activator.CreateInstance(unity.GetType("UnityEngine.Networking.ConnectionConfig"));
         object topology = Activator.CreateInstance(unity.GetType("UnityEngine.Networking.HostTopology"), config, 1);
-        host = (int)transport.GetMethod("AddHost").Invoke(null, new object[] { topology, 213430 });
-        connection = (int)transport.GetMethod("Connect").Invoke(null, new object[] { host, "127.0.0.1", 213431, 0, null });
+        host = (int)transport.GetMethod("AddHost").Invoke(null, new object[] { topology, 16822 });
+        connection = (int)transport.GetMethod("Connect").Invoke(null, new object[] { host, "127.0.0.1", 16823, 0, null });
         Assert.Equal("ConnectEvent", next(new byte[1024]));
     }
 

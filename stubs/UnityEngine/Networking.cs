@@ -143,11 +143,11 @@ namespace UnityEngine.Networking
         {
         }
 
-        // Listens on the port's low 16 bits; a host whose port is taken can still connect out.
+        // A host whose port is taken can still connect out.
         public static int AddHost(HostTopology topology, int port)
         {
             int host = hosts++;
-            var listener = new TcpListener(IPAddress.Loopback, port & 0xFFFF);
+            var listener = new TcpListener(IPAddress.Loopback, port);
             try
             {
                 listener.Start();
@@ -168,7 +168,7 @@ namespace UnityEngine.Networking
             int id = Interlocked.Increment(ref lastConnection);
             var connection = new Connection { host = hostId, client = new TcpClient() };
             connections[id] = connection;
-            connection.client.ConnectAsync(address, port & 0xFFFF).ContinueWith(task => {
+            connection.client.ConnectAsync(address, port).ContinueWith(task => {
                 if (task.IsFaulted)
                     events.Enqueue((NetworkEventType.DisconnectEvent, hostId, id, null));
                 else

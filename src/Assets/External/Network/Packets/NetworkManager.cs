@@ -29,15 +29,15 @@ public abstract class NetworkManager {
 		var topology = new HostTopology(connConfig, 64);
 		//The client and server are on the same machine, need different ports
 		if(isAServer)
-			hostID = NetworkTransport.AddHost(topology, 213431);
+			hostID = NetworkTransport.AddHost(topology, 16823);
 		else
-			hostID = NetworkTransport.AddHost(topology, 213430);
+			hostID = NetworkTransport.AddHost(topology, 16822);
 
 		registerHandlers();
 
 		if(!isAServer) {
 			byte error;
-			NetworkTransport.Connect(hostID, "127.0.0.1", 213431, 0, out error);
+			NetworkTransport.Connect(hostID, "127.0.0.1", 16823, 0, out error);
 		}
 		else
 			GameController.initGame();
