@@ -97,6 +97,20 @@ public class NetworkTests
         Assert.True(smallShip.GetComponent<SmallSpaceShip>().landed);
     }
 
+    [Fact]
+    public void aClientThatLeftHoldsUpNoMessagesToTheOthers()
+    {
+        var leaving = new Peer();
+        leaving.join();
+        var staying = new Peer();
+        staying.join();
+        leaving.leave();
+        Thread.Sleep(500);
+
+        Requests.sendMessage("after one left");
+        Assert.Equal("after one left", staying.receive<MessageBuffer>().message);
+    }
+
     // A client runs what the server sends through the same handlers; here the server's own run them.
     [Fact]
     public void receivedActionBuffersRunTheirActions()

@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.Diagnostics;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.Loader;
 using System.Threading;
@@ -35,6 +37,14 @@ class Peer
         buffer.Serialize(writer);
         byte[] packet = writer.AsArray();
         Assert.True((bool)transport.GetMethod("Send").Invoke(null, new object[] { host, connection, 0, packet, packet.Length, null }));
+    }
+
+    // Closes this end, as a client that quits does; the server's frames don't run meanwhile.
+    public void leave()
+    {
+        var connections = (IDictionary)transport.GetField("connections", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        object open = connections[connection];
+        ((TcpClient)open.GetType().GetField("client").GetValue(open)).Client.Shutdown(SocketShutdown.Both);
     }
 
     // Returns when the server has run all that this peer sent before.

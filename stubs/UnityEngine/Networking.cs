@@ -122,6 +122,7 @@ namespace UnityEngine.Networking
     {
         Ok,
         WrongConnection,
+        NoResources,
         Timeout
     }
 
@@ -193,6 +194,7 @@ namespace UnityEngine.Networking
                 catch (IOException)
                 {
                 }
+                connections.TryRemove(id, out _);
                 events.Enqueue((NetworkEventType.DisconnectEvent, connection.host, id, null));
             });
         }

@@ -203,7 +203,7 @@ public abstract class NetworkManager {
 			byte error;
 			var packet = encode(tuple._2);
 			NetworkTransport.Send(hostID, tuple._1, reliableChannelID, packet, packet.Length, out error);
-			if(error != (byte)NetworkError.Ok) {
+			if(error == (byte)NetworkError.NoResources) {
 				break;
 			}
 			remove.Add(tuple);
