@@ -96,6 +96,24 @@ public class ControlTests
     }
 
     [Fact]
+    public void eTakesTheModuleTouchedNotTheShipsFirst()
+    {
+        SharedGameObject ship = GameController.sharedGameObjects[0].GetComponent<SharedGameObject>();
+        ModuleController console = ship.internalControllers[0];
+        GameObject far = Object.Instantiate(console.gameObject, new Vector3(20f, 20f), Quaternion.identity);
+        ship.internalControllers.Insert(0, far.GetComponent<ModuleController>());
+        console.internalID = 1;
+
+        World.press("wwwwwwwwwwwwe");
+        Assert.Same(console, player.currentController);
+
+        World.press("essssssssssss");
+        ship.internalControllers.RemoveAt(0);
+        console.internalID = 0;
+        Object.Destroy(far);
+    }
+
+    [Fact]
     public void theConsoleFliesTheLargeShip()
     {
         Transform hull = largeShip.FindChild("Collider");

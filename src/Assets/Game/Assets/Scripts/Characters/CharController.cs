@@ -46,7 +46,7 @@ public class CharController : Controller
             {
                 SharedGameObject spaceShip = closeControllers[0].transform.parent.GetComponent<ModuleController>().spaceShip.GetComponent<SharedGameObject>();
 
-                Requests.changeController(spaceShip.id, spaceShip.internalControllers[0].internalID, -1);
+                Requests.changeController(spaceShip.id, closeControllers[0].transform.parent.GetComponent<ModuleController>().internalID, -1);
                 UIController.enterText.SetActive(false);
             }
         }
