@@ -124,6 +124,7 @@ public class ControlTests
 
         World.press("d");
         Assert.Equal(-1f, body.angularVelocity);
+        Assert.Equal(-1f, peer.receive<MoveBuffer>().rotationSpeed);
         World.press("w");
         Assert.Equal(0.1f, body.velocity.magnitude, 4);
         Assert.Equal(0, peer.receive<MoveBuffer>().id);

@@ -9,7 +9,7 @@ public class CommandController : ModuleController
             //Déplacements
             spaceShipColliderRigidbody2d.AddTorque(-Input.GetAxis("Horizontal"));
             Vector2 speed = new Vector2(Input.GetAxis("Vertical") * 0.1f, 0).Rotate(spaceShipCollider.transform.rotation.eulerAngles.z);
-            if (speed.magnitude > Mathf.Epsilon)
+            if (speed.magnitude > Mathf.Epsilon || Input.GetAxis("Horizontal") != 0)
             {
                 spaceShipColliderRigidbody2d.velocity += speed;
                 Requests.move(spaceShip);
