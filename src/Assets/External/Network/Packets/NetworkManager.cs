@@ -123,37 +123,20 @@ public abstract class NetworkManager {
 
 	private static void registerHandlers() {
 		//Actions
-		int messageID = 100;
-		registerHandler((short) messageID, Actions.writeMessage);
-
-		messageID = 200;
-		registerHandler((short) messageID, Actions.move);
-
-		messageID = 201;
-		registerHandler((short) messageID, Actions.EVA);
-
-		messageID = 202;
-		registerHandler((short) messageID, Actions.spawn);
-
-		messageID = 203;
-		registerHandler((short) messageID, Actions.changeController);
-
-		messageID = 204;
-		registerHandler((short) messageID, Actions.newPlayer);
-
-		messageID = 205;
-		registerHandler((short) messageID, Actions.takeOff);
+		registerHandler(PacketCode.Message, Actions.writeMessage);
+		registerHandler(PacketCode.Move, Actions.move);
+		registerHandler(PacketCode.EVA, Actions.EVA);
+		registerHandler(PacketCode.Spawn, Actions.spawn);
+		registerHandler(PacketCode.ControllerChange, Actions.changeController);
+		registerHandler(PacketCode.NewPlayer, Actions.newPlayer);
+		registerHandler(PacketCode.TakeOff, Actions.takeOff);
 
 		//Requests
-		messageID = 300;
-		registerHandler((short) messageID, Requests.sendMessage);
+		registerHandler(PacketCode.RequestMessage, Requests.sendMessage);
 		//movement is handled in a special way (parent detection by server)
-		messageID = 302;
-		registerHandler((short) messageID, Requests.EVA);
-		messageID = 303;
-		registerHandler((short) messageID, Requests.changeController);
-		messageID = 304;
-		registerHandler((short) messageID, Requests.takeOff);
+		registerHandler(PacketCode.RequestEVA, Requests.EVA);
+		registerHandler(PacketCode.RequestControllerChange, Requests.changeController);
+		registerHandler(PacketCode.RequestTakeOff, Requests.takeOff);
 	}
 
 	private static void registerHandler(short messageType, NetworkReaderDelegate lambda) {
@@ -163,7 +146,7 @@ public abstract class NetworkManager {
 	private static void decode(byte[] array, int connectionID) {
 		var reader = new NetworkReader(array);
 		short messageType = reader.ReadInt16();
-		if(messageType == 301) { //This is special because server needs to check the parent of the originator of the message
+		if(messageType == PacketCode.RequestMove) { //This is special because server needs to check the parent of the originator of the message
 			Requests.move(reader, connectionID);
 		}
 		else

@@ -9,7 +9,7 @@ public class NewPlayerBuffer : ActionBuffer {
 	public NewPlayerBuffer() {}
 
 	public override short getID() {
-		return 204;
+		return PacketCode.NewPlayer;
 	}
 
 	public override void sendToAllAndExecute() {

@@ -9,7 +9,7 @@ public class RequestTakeOffBuffer : RequestBuffer {
 	public RequestTakeOffBuffer() {}
 
 	public override short getID() {
-		return 304;
+		return PacketCode.RequestTakeOff;
 	}
 
 	public override void Serialize(NetworkWriter writer) {

@@ -10,7 +10,7 @@ public class TakeOffBuffer : ActionBuffer {
 	}
 
 	public override short getID() {
-		return 205;
+		return PacketCode.TakeOff;
 	}
 
 	public override void sendToAllAndExecute(){
