@@ -224,12 +224,12 @@ public abstract class NetworkManager {
 
 		//tell users about non-self players
 		foreach(var player in GameController.players.Values) {
-			var newPlayerBuffer2 = new NewPlayerBuffer();
-			newPlayerBuffer2.characterID = player.characterController.gameObject.GetComponent<SharedGameObject>().id;
-			newPlayerBuffer2.playerID = player.id;
-			newPlayerBuffer2.isSelf = false;
+			var newPlayerBuffer = new NewPlayerBuffer();
+			newPlayerBuffer.characterID = player.characterController.gameObject.GetComponent<SharedGameObject>().id;
+			newPlayerBuffer.playerID = player.id;
+			newPlayerBuffer.isSelf = false;
 
-			newPlayerBuffer2.sendToClient(connectionID);
+			newPlayerBuffer.sendToClient(connectionID);
 		}
 
 		clientIDs.Add(connectionID);

@@ -1,8 +1,8 @@
 using System;
 
 public class Tuple<A, B> {
-	A l;
-	B m;
+	A first;
+	B second;
 
 	public Tuple(A first, B second) {
 		_1 = first;
@@ -10,12 +10,12 @@ public class Tuple<A, B> {
 	}
 
 	public A _1 {
-		get{return l;}
-		set {l = value;}
+		get{return first;}
+		set {first = value;}
 	}
 
 	public B _2 {
-		get{return m;}
-		set {m = value;}
+		get{return second;}
+		set {second = value;}
 	}
 }

@@ -1,7 +1,7 @@
 public class Triple<A, B, C> {
-	A l;
-	B m;
-	C n;
+	A first;
+	B second;
+	C third;
 
 	public Triple(A first, B second, C third) {
 		_1 = first;
@@ -10,17 +10,17 @@ public class Triple<A, B, C> {
 	}
 
 	public A _1 {
-		get{return l;}
-		set {l = value;}
+		get{return first;}
+		set {first = value;}
 	}
 
 	public B _2 {
-		get{return m;}
-		set {m = value;}
+		get{return second;}
+		set {second = value;}
 	}
 
 	public C _3 {
-		get{return n;}
-		set {n = value;}
+		get{return third;}
+		set {third = value;}
 	}
 }

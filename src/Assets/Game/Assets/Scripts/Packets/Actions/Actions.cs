@@ -25,9 +25,9 @@ public abstract class Actions
         GameObject movingObject;
         if (!GameController.sharedGameObjects.TryGetValue(buffer.id, out movingObject))
             return;
-        Vector3 particlePosition = new Vector3(buffer.position.x, buffer.position.y, -1);
-        if ((movingObject.transform.localPosition - particlePosition).magnitude > 0.2f)
-            movingObject.transform.localPosition = particlePosition;
+        Vector3 position = new Vector3(buffer.position.x, buffer.position.y, -1);
+        if ((movingObject.transform.localPosition - position).magnitude > 0.2f)
+            movingObject.transform.localPosition = position;
 
         movingObject.GetComponentInChildren<Rigidbody2D>().velocity = buffer.speed;
         movingObject.GetComponentInChildren<Rigidbody2D>().rotation = buffer.rotation;
