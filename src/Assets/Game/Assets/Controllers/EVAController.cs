@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class EVAController : Controller
 {
-    private new Rigidbody2D rigidbody2d;
+    private Rigidbody2D rigidbody2d;
 
     private void Start()
     {

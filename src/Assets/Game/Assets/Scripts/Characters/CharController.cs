@@ -6,7 +6,7 @@ public class CharController : Controller
     public int largeSpaceShipID;
     public GameObject spaceShipInternals;
 
-    private new Rigidbody2D rigidbody2d;
+    private Rigidbody2D rigidbody2d;
     public List<GameObject> closeControllers = new List<GameObject>();
     private Vector2 oldVelocity = Vector2.zero;
 

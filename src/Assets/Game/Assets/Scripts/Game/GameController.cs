@@ -40,7 +40,7 @@ public class GameController : MonoBehaviour
 
         SharedGameObject sgo = newObject.GetComponent<SharedGameObject>();
 
-        sgo.GetComponent<SharedGameObject>().id = id;
+        sgo.id = id;
         if (newObject.GetComponent<CharController>() != null || newObject.GetComponent<SmallSpaceShip>() != null)
             newObject.transform.position = new Vector3(position.x, position.y, -1);
 

@@ -156,7 +156,7 @@ public abstract class Actions
 
         Controller currentController = buffer.internalControllerID != -1 ?
             GameController.sharedGameObjects[buffer.gameObjectID].GetComponent<SharedGameObject>().internalControllers[buffer.internalControllerID] :
-            (Controller)GameController.players[buffer.playerID].characterController;
+            GameController.players[buffer.playerID].characterController;
 
         //Pour le vaisseau 1 place
         if (buffer.internalControllerID == -1 && ((ModuleController)GameController.players[buffer.playerID].currentController).isSmallSpaceShip)
